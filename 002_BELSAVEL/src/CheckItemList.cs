@@ -145,13 +145,13 @@ namespace BELSAVEL
         /// </summary>
         private void CheckItemList_FormClosed(object sender, FormClosedEventArgs e)
         {
-            GVar.IsCheckItemsForm = false;
+            Global.CheckItemListIsOpen = false;
         }
 
         private void CheckItemList_Load(object sender, EventArgs e)
         {
             // Marks this form as open for the rest of the program.
-            GVar.IsCheckItemsForm = true;
+            Global.CheckItemListIsOpen = true;
             // Cleared only when both maps hold data. _1_CheckItemsState clears them again anyway.
             if (Global.SellerAndItemD.Count != 0
                 && Global.PlanAndItemD.Count != 0)

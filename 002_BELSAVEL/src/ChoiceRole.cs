@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DotnetSpider.Core.HttpHelpers;
-using DotnetSpider.Core.HttpHelpers.ImageCaptcha;
 using CCWin.SkinClass;
 using CCWin.SkinControl;
 
@@ -80,7 +79,7 @@ namespace BELSAVEL
         {
             // The same key stores "1" for seller and "0" for live.
             Ini.INIWriteValue(filename, "User", "Type", "1");
-            Global.userType = UserType.Seller;
+            Global.userType = UserType.UserSeller;
             // Hide keeps the form alive instead of disposing it.
             this.Hide();
         }
@@ -88,7 +87,7 @@ namespace BELSAVEL
         private void BtnLive_Click(object sender, EventArgs e)
         {
             Ini.INIWriteValue(filename, "User", "Type", "0");
-            Global.userType = UserType.Live;
+            Global.userType = UserType.UserLive;
             this.Hide();
         }
         #endregion

@@ -212,8 +212,9 @@ namespace BELSAVEL
             _m_h5_tk = Get_m_h5_tk();
             xdata = "%7B%22creatorId%22%3A%22" + CurrUser.LiveUserUid + "%22%7D";
             data = HttpUtility.UrlDecode(xdata, Encoding.GetEncoding("UTF-8"));
-            sign = MD5.GetMD5Hash(string.Format("{0}&{1}&{2}&{3}", _m_h5_tk, HttpHelper.Get13longtime, apply_key, data));
-            hitem.URL = "http://h5api.m.taobao.com/h5/mtop.mediaplatform.live.livedetail/2.0/?jsv=2.4.0&appKey=" + apply_key + "&t=" + HttpHelper.Get13longtime + "&sign=" + sign + "&AntiCreep=true&api=mtop.mediaplatform.live.livedetail&v=2.0&type=jsonp&dataType=jsonp&timeout=20000&callback=mtopjsonp3&data=" + xdata;
+            longtime = HttpHelper.Get13longtime;
+            sign = MD5.GetMD5Hash(string.Format("{0}&{1}&{2}&{3}", _m_h5_tk, longtime, apply_key, data));
+            hitem.URL = "http://h5api.m.taobao.com/h5/mtop.mediaplatform.live.livedetail/2.0/?jsv=2.4.0&appKey=" + apply_key + "&t=" + longtime + "&sign=" + sign + "&AntiCreep=true&api=mtop.mediaplatform.live.livedetail&v=2.0&type=jsonp&dataType=jsonp&timeout=20000&callback=mtopjsonp3&data=" + xdata;
 
             hitem.Cookie = HttpHelper.CookieCollectionToStrCookie();
             html = HttpHelper.GetHtml(hitem);

@@ -587,6 +587,7 @@ namespace BELSAVEL.ElteniaLink
                 if (!PrestoreItemsCache2200.Instance.PrestoreItemsKeys.TryGetValue(Convert.ToUInt64(v.liveId), out value))
                 {
                     value = new List<PrestoreItems2200>();
+                    PrestoreItemsCache2200.Instance.PrestoreItemsKeys[Convert.ToUInt64(v.liveId)] = value;
                 }
                 if (value.Count == 0 && r.Count != 0)
                 {
