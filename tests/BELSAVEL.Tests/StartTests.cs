@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using BELSAVEL;
 using Xunit;
@@ -14,16 +11,13 @@ namespace BELSAVEL.Tests
         [Fact]
         public void LiveButtonWritesRoleAndHides()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "belsavel-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Directory.SetCurrentDirectory(dir);
+            Platform.NewWorkingFolder();
             Global.userType = UserType.Normal;
             using (var role = new ChoiceRole())
             {
                 role.Show();
                 Application.DoEvents();
-                var live = (Button)typeof(ChoiceRole).GetField("BtnLive", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(role);
-                live.PerformClick();
+                Platform.Field<Button>(role, "BtnLive").PerformClick();
                 Application.DoEvents();
                 Assert.False(role.Visible);
             }
