@@ -18,6 +18,7 @@ for _ in range(300):
 else:
     raise SystemExit(1)
 PY
+kill -0 $pid 2>/dev/null || { echo "stand-in could not start (is port $STUB_PORT taken?)" >&2; exit 1; }
 cert-sync --user --quiet "$STUB_STATE/ca.pem" >/dev/null
 export http_proxy=http://127.0.0.1:$STUB_PORT https_proxy=http://127.0.0.1:$STUB_PORT
 "$@"

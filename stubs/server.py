@@ -61,7 +61,7 @@ def make_cert():
 
     def run(*args):
         subprocess.run(["openssl"] + list(args), check=True, capture_output=True)
-    run("req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650", "-subj", "/CN=BELSAVEL stand-in CA",
+    run("req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650", "-subj", "/CN=BELSAVEL stand-in CA " + uuid.uuid4().hex[:8],
         "-keyout", os.path.join(STATE, "ca.key"), "-out", ca,
         "-addext", "basicConstraints=critical,CA:TRUE", "-addext", "keyUsage=critical,keyCertSign,cRLSign")
     run("req", "-newkey", "rsa:2048", "-nodes", "-subj", "/CN=taobao.com", "-keyout", key,
@@ -434,6 +434,9 @@ def route_backend(h):
     b = STORE["backend"]
     db = b.data
 
+    def room(r):
+        return "%s/%s" % (r.get("zb_id"), r.get("liveId"))
+
     def ok(v):
         b.save()
         raise Reply(200, dumps(v).encode())
@@ -447,22 +450,23 @@ def route_backend(h):
             ok({"code": 1})
         if name == "import_data":
             for r in d or []:
-                db.setdefault("shelf", {}).setdefault(r["zb_id"] + "/" + r["liveId"], {})[r.get("guid") or uuid.uuid4().hex] = r
+                db.setdefault("shelf", {}).setdefault(room(r), {})[r.get("guid") or uuid.uuid4().hex] = r
             ok({"code": "1"})
         if name == "get_shelves_goods":
-            ok(list(db.get("shelf", {}).get(d["zb_id"] + "/" + d["liveId"], {}).values()))
+            ok(list(db.get("shelf", {}).get(room(d), {}).values()))
         if name == "delete_import":
-            shelf = db.get("shelf", {}).get(d["zb_id"] + "/" + d["liveId"], {})
+            shelf = db.get("shelf", {}).get(room(d), {})
             gone = [g for g in list(shelf) if not d.get("guid") or g == d["guid"]]
             for g in gone:
                 del shelf[g]
             ok({"code": "1" if gone else "0"})
         if name == "shelves_goods":
             for r in d or []:
-                db.setdefault("items", {}).setdefault(r["zb_id"] + "/" + r["liveId"], {})[r["num_iid"]] = r
+                r["NoticeType"] = str(int(r.get("NoticeType") or 0))  # kept as a number, as a typed column would
+                db.setdefault("items", {}).setdefault(room(r), {})[r.get("num_iid")] = r
             ok({"code": "1"})
         if name == "get_live_data":
-            ok(list(db.get("items", {}).get(d["zb_id"] + "/" + d["liveId"], {}).values()))
+            ok(list(db.get("items", {}).get(room(d), {}).values()))
         if name == "add_child_account":
             kids = db.setdefault("children", {}).setdefault(d.get("main_id") or "", [])
             if not d.get("zb_nc") or any(k["zb_nc"] == d["zb_nc"] for k in kids):
