@@ -203,6 +203,11 @@ def token_of(sid):
     return hashlib.md5(("tb-token:" + sid).encode()).hexdigest()[:13]
 
 
+def h5_token_of(sid):
+    """The token of the _m_h5_tk cookie that a session is given."""
+    return hashlib.md5(("h5:" + sid).encode()).hexdigest()
+
+
 def login(h, side, domain):
     f = h.form()
     acc = account(f.get("username", ""))
@@ -244,7 +249,7 @@ def mtop(h, api, version):
     if not tk:
         answer("FAIL_SYS_TOKEN_EMPTY::令牌为空", {})
     token = tk.split("_")[0]
-    if token != hashlib.md5(("h5:" + h.cookies["cookie2"]).encode()).hexdigest():
+    if token != h5_token_of(h.cookies["cookie2"]):
         answer("FAIL_SYS_TOKEN_ILLEGAL::令牌非法", {})
     data = h.query.get("data", "")
     want = hashlib.md5("&".join([token, h.query.get("t", ""), h.query.get("appKey", ""), data]).encode("utf-8")).hexdigest()
@@ -258,7 +263,7 @@ def route_mtop(h):
     if "mtop.user.getusersimple" in p:
         acc = session(h, "taobao")
         if acc is not None:
-            token = hashlib.md5(("h5:" + h.cookies["cookie2"]).encode()).hexdigest()
+            token = h5_token_of(h.cookies["cookie2"])
             h.cookie("_m_h5_tk", "%s_%d" % (token, int(time.time() * 1000) + 3600000), ".taobao.com")
             h.cookie("_m_h5_tk_enc", hashlib.md5(token.encode()).hexdigest(), ".taobao.com")
         body = dumps({"api": "mtop.user.getUserSimple", "data": {}, "ret": ["FAIL_SYS_TOKEN_EMPTY::令牌为空"], "v": "1.0"})
