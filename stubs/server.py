@@ -467,7 +467,6 @@ def route_backend(h):
             ok({"code": "1" if gone else "0"})
         if name == "shelves_goods":
             for r in d or []:
-                r["NoticeType"] = str(int(r.get("NoticeType") or 0))  # kept as a number, as a typed column would
                 db.setdefault("items", {}).setdefault(room(r), {})[r.get("num_iid")] = r
             ok({"code": "1"})
         if name == "get_live_data":

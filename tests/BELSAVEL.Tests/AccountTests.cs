@@ -18,6 +18,8 @@ namespace BELSAVEL.Tests
             SoftUser u = cm.CurrUser;
             Assert.Equal(new[] { "2200000001", "小美直播间", "3456", "12800", "https://img.alicdn.com/imgextra/i1/2200000001_avatar.jpg" },
                 new[] { u.LiveUserUid, u.LiveUserName, u.LiveJoinCount, u.LiveFans, u.LiveUserPic });
+            // request signs hash the UTF-8 bytes, as the platform does
+            Assert.Equal("cfc92543fb717bd96097bf8103fe7e7e", Safe.MD5.GetMD5Hash(u.LiveUserName));
 
             cm.SaveCookie(UserType.UserLive);
             Assert.Equal("2200000001", Ini.INIGetStringValue("Data\\App.ini", "Live", "ID", null));

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using DotnetSpider.Core.HttpHelpers;
@@ -214,7 +215,7 @@ namespace BELSAVEL
             data = HttpUtility.UrlDecode(xdata, Encoding.GetEncoding("UTF-8"));
             longtime = HttpHelper.Get13longtime;
             sign = MD5.GetMD5Hash(string.Format("{0}&{1}&{2}&{3}", _m_h5_tk, longtime, apply_key, data));
-            hitem.URL = "http://h5api.m.taobao.com/h5/mtop.mediaplatform.live.livedetail/2.0/?jsv=2.4.0&appKey=" + apply_key + "&t=" + longtime + "&sign=" + sign + "&AntiCreep=true&api=mtop.mediaplatform.live.livedetail&v=2.0&type=jsonp&dataType=jsonp&timeout=20000&callback=mtopjsonp3&data=" + xdata;
+            hitem.URL = "https://h5api.m.taobao.com/h5/mtop.mediaplatform.live.livedetail/2.0/?jsv=2.4.0&appKey=" + apply_key + "&t=" + longtime + "&sign=" + sign + "&AntiCreep=true&api=mtop.mediaplatform.live.livedetail&v=2.0&type=jsonp&dataType=jsonp&timeout=20000&callback=mtopjsonp3&data=" + xdata;
 
             hitem.Cookie = HttpHelper.CookieCollectionToStrCookie();
             html = HttpHelper.GetHtml(hitem);
@@ -406,7 +407,7 @@ namespace BELSAVEL
             Stream ms = null;
             try
             {
-                BinaryFormatter formatter = new BinaryFormatter();
+                BinaryFormatter formatter = new BinaryFormatter { Binder = new AppBinder() };
                 ms = new FileStream("App.bin", FileMode.Open, FileAccess.Read, FileShare.Read);
                 CookieManager.Instance = (CookieManager)formatter.Deserialize(ms);
                 return null;
@@ -421,6 +422,23 @@ namespace BELSAVEL
                 {
                     ms.Close();
                 }
+            }
+        }
+
+        /// <summary>
+        /// App.bin 只还原登录信息: CookieManager, SoftUser 和 Cookie, 其它类型一律拒绝.
+        /// </summary>
+        sealed class AppBinder : SerializationBinder
+        {
+            static readonly Type[] Allowed = { typeof(CookieManager), typeof(SoftUser), typeof(CookieCollection), typeof(Cookie),
+                typeof(Cookie).Assembly.GetType("System.Net.CookieVariant"), typeof(System.Collections.ArrayList), typeof(Uri) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = Array.Find(Allowed, a => a != null && a.FullName == typeName);
+                if (t == null)
+                    throw new SerializationException("App.bin 中不应有的类型: " + typeName);
+                return t;
             }
         }
         public string Get_m_h5_tk()

@@ -213,12 +213,12 @@ public static class LiveRoomItems
                     if (startIndex != -1)
                     {
                         endTime = cs.Substring(startIndex + 4).Trim();
-                        Convert.ToDateTime(startTime);
 
                         if (Convert.ToDateTime(endTime).Ticks < DateTime.Now.Ticks)
                         { //券到期
                             g1.CouponInfo = "错误: 券到期";
                         }
+                        Convert.ToDateTime(startTime);
                     }
                     startIndex = cs.IndexOf("使用条件: ");
                     if (startIndex != -1)

@@ -89,7 +89,7 @@ namespace BELSAVEL
             // The signature is the MD5 of token&time&appKey&data, with data in its decoded form;
             // the appKey here must equal the appKey query parameter.
             string sign_str = MD5.GetMD5Hash(m_h5_tk + @"&" + t_str + @"&12574478&" + HttpUtility.UrlDecode(data_str, Encoding.GetEncoding("UTF-8")));
-            hi.Referer = @"https://market.m.taobao.com/apps/aliyx/coupon/detail.html?wh_weex=true&activity_id=" + activity_id + @"&seller_id =" + seller_id;
+            hi.Referer = @"https://market.m.taobao.com/apps/aliyx/coupon/detail.html?wh_weex=true&activity_id=" + activity_id + @"&seller_id=" + seller_id;
             hi.URL = @"http://acs.m.taobao.com/h5/mtop.taobao.couponmtopreadservice.findshopbonusactivitys/3.0/?jsv=2.3.22&appKey=12574478&t=" + t_str + @"&sign=" + sign_str + @"&api=mtop.taobao.couponMtopReadService.findShopBonusActivitys&v=3.0&AntiCreep=true&AntiFlood=true&ecode=1&H5Request=true&type=jsonp&dataType=jsonp&callback=mtopjsonp2&data=" + data_str;
             hi.Cookie = HttpHelper.CookieCollectionToStrCookie();
             httpResult = HttpHelper.GetHtml(hi);

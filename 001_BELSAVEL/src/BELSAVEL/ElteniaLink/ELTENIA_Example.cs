@@ -749,7 +749,7 @@ namespace BELSAVEL.ElteniaLink
                             l.notice = rec.gonggao;
                             l.CouponInfoLink = rec.coupons_url;
                             l.CouponCheck = rec.goodsIndex == "0" ? false : true;
-                            l.NoticeType = Convert.ToInt32( rec.NoticeType);
+                            l.NoticeType = string.IsNullOrEmpty(rec.NoticeType) ? 0 : Convert.ToInt32( rec.NoticeType);
                         }
                     }
                 }

@@ -33,7 +33,7 @@ namespace BELSAVEL.Safe
             try
             {
                 //将字符编码为一个字节序列 
-                byte[] bytedata = System.Text.Encoding.ASCII.GetBytes(stringdata);
+                byte[] bytedata = System.Text.Encoding.UTF8.GetBytes(stringdata);
                 return GetMD5Hash(bytedata);
             }
             catch { return null; }
