@@ -267,7 +267,7 @@ def route_mtop(h):
             h.cookie("_m_h5_tk", "%s_%d" % (token, int(time.time() * 1000) + 3600000), ".taobao.com")
             h.cookie("_m_h5_tk_enc", hashlib.md5(token.encode()).hexdigest(), ".taobao.com")
         body = dumps({"api": "mtop.user.getUserSimple", "data": {}, "ret": ["FAIL_SYS_TOKEN_EMPTY::令牌为空"], "v": "1.0"})
-        raise Reply(200, (h.query.get("callback", "mtopjsonp1") + "(" + body + ")").encode(), "application/javascript")
+        raise Reply(200, (h.query.get("callback", "mtopjsonp1") + "(" + body + ")").encode(), "application/javascript;charset=UTF-8")
     if "mtop.taobao.maserati.xplan.render" in p:
         acc, data, answer = mtop(h, "mtop.taobao.maserati.xplan.render", "1.0")
         main = main_account(acc)
@@ -329,7 +329,7 @@ def route_taobao(h):
             body = dumps({"success": known, "msgCode": "" if known else "ITEM_NOT_FOUND",
                           "msgInfo": "获取商品成功" if known else "商品不存在或已下架",
                           "model": {"itemId": iid, "title": DATA["catalogue"][iid]["title"]} if known else None})
-            raise Reply(200, (q.get("callback", "jsonp1") + "(" + body + ")").encode(), "application/javascript")
+            raise Reply(200, (q.get("callback", "jsonp1") + "(" + body + ")").encode(), "application/javascript;charset=UTF-8")
         if api == "publish_content_feed" and h.command == "POST":
             f = h.form()
             if f.get("_tb_token_") != token_of(h.cookies["cookie2"]):
@@ -370,13 +370,18 @@ def route_taobao(h):
         raise Reply(200, dumps({"isSuccess": True, "message": "", "content": {"materialName": name, "material": material}}).encode())
     if host == "detailskip.taobao.com" and p.endswith("/sib.htm"):
         c = DATA["catalogue"].get(q.get("itemId", ""))
-        stock = {"sellableQuantity": c["stock"], "stock": c["stock"]} if c else {}
+        stock = {"sellableQuantity": c["stock"], "stock": c["stock"]} if c and c["stock"] is not None else {}
         raise Reply(200, dumps({"code": {"code": 0, "message": "SUCCESS"}, "data": {"dynStock": stock}}).encode())
     if host == "gw.api.taobao.com" and p == "/router/rest":
         if q.get("method") != "taobao.tbk.item.info.get":
             raise Reply(200, dumps({"error_response": {"code": 22, "msg": "Invalid method", "request_id": uuid.uuid4().hex[:12]}}).encode())
         if not q.get("num_iids"):
             raise Reply(200, dumps({"error_response": {"code": 40, "msg": "Missing required arguments:num_iids",
+                                                       "request_id": uuid.uuid4().hex[:12]}}).encode())
+        failed = [i for i in q["num_iids"].split(",") if DATA["catalogue"].get(i, {}).get("lookup_error")]
+        if failed:
+            raise Reply(200, dumps({"error_response": {"code": 15, "msg": "Remote service error",
+                                                       "sub_msg": DATA["catalogue"][failed[0]]["lookup_error"],
                                                        "request_id": uuid.uuid4().hex[:12]}}).encode())
         found = [dict(num_iid=int(i), title=DATA["catalogue"][i]["title"], seller_id=int(DATA["catalogue"][i]["seller_id"]),
                       nick=DATA["catalogue"][i]["shop"]) for i in q["num_iids"].split(",") if i in DATA["catalogue"]]
@@ -410,7 +415,7 @@ def route_alimama(h):
         pagelist = [{"auctionId": i["auctionId"], "userNumberId": i["userNumberId"], "commissionRatePercent": i["rate"]}
                     for i in items[(page - 1) * size:page * size]]
         raise Reply(200, dumps({"data": {"campaignID": int(q.get("campaignId") or 0), "pagelist": pagelist,
-                                         "paginator": {"pages": max(1, (len(items) + size - 1) // size), "page": page}},
+                                         "paginator": {"pages": (len(items) + size - 1) // size, "page": page}},
                                 "info": {"ok": True}}).encode())
     if p == "/items/search.json":
         iid = item_id_of(q.get("q", ""))

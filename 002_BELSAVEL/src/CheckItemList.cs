@@ -202,7 +202,7 @@ namespace BELSAVEL
 
 
                 // When the item lookup returns null, the live-platform item API is asked only to
-                // read its msgInfo message for the state column.
+                // read its msgInfo message for the state column; the link counts as not found.
                 PushItems.PushItemsHelper res = new PushItems().CheckItemsUrl(helper.ItemUrl);
                 if (res == null)
                 {
@@ -234,6 +234,8 @@ namespace BELSAVEL
                         }
                     }
                     //--end
+                    helper.CheckState = "未发现商品";
+                    return GetJsonFromHtmlType.ERROR_NotFoundItem;
                 }
 
                 // Only the first result is used, and its seller_id feeds the campaign match below.
@@ -448,9 +450,9 @@ namespace BELSAVEL
                     string _tb_token_2 = HttpHelper.GetCookieValueFromKey("_tb_token_", CookieManager.Instance.CurrUser.AlimamaCookiesStr);//获取tocken
 
                     ulong toPage = 1;
-                    // Pages start at 1 and stop once toPage equals paginator.pages, or when the
+                    // Pages start at 1 and stop once toPage reaches paginator.pages, or when the
                     // paginator or pagelist is missing. For example, pages = 3 requests pages 1, 2
-                    // and 3.
+                    // and 3, and pages = 0 (no items) only page 1.
                     while (true)
                     {
                         string strGotoComActData_2 = "http://pub.alimama.com/campaign/merchandiseDetail.json?promo=%2Fself%2Fcampaign&" +
@@ -526,7 +528,7 @@ namespace BELSAVEL
                         }
                         if (ph.data != null && ph.data.paginator != null)
                         {
-                            if (toPage == ph.data.paginator.pages)
+                            if (toPage >= ph.data.paginator.pages)
                             {
                                 break;
                             }
@@ -924,8 +926,8 @@ namespace BELSAVEL
         }
 
         /// <summary>
-        /// Returns the raw tkCommonRate text only after title, price, picture and stock have all
-        /// been read. Fields written before a failing step stay on the helper.
+        /// Returns the raw tkCommonRate text only after title, price, picture and the stock page have
+        /// all been read. Fields written before a failing step stay on the helper.
         /// </summary>
         private string Check_tkCommonRate(string html, CheckItemListHelper helper,out GetJsonFromHtmlType hgr)
         {
@@ -994,8 +996,8 @@ namespace BELSAVEL
                     "&modules=dynStock,qrcode,viewer,price,duty,xmpPromotion,delivery,activity,fqg,zjys,couponActivity,originalPrice,tradeContract",
                 Referer = "https://item.taobao.com/item.htm?id=" + helper.ItemId
             }).Html;
-            // An empty stock page or one without sellableQuantity returns ERROR_NotHtml, which
-            // button4_Click retries after a wait rather than skipping.
+            // An empty stock page returns ERROR_NotHtml, which button4_Click retries after a wait
+            // rather than skipping. A page without sellableQuantity leaves the stock empty.
             if (string.IsNullOrEmpty(_str))
             {
                 hgr = GetJsonFromHtmlType.ERROR_NotHtml;
@@ -1023,8 +1025,8 @@ namespace BELSAVEL
                     return null;
                 }
             }
-            hgr = GetJsonFromHtmlType.ERROR_NotHtml;
-            return null;
+            hgr = GetJsonFromHtmlType.ERROR_Ok;
+            return cash;
             #endregion
         }
         #endregion
@@ -1449,7 +1451,7 @@ namespace BELSAVEL
                 // A null CurProportion marks a row that never received a rate.
                 if (item.CurProportion == null)
                 {
-                    result += item.ItemUrl;
+                    result += item.ItemUrl + "\r\n";
                 }
             }
             // Overwrites test1.txt in the current working directory on every export.

@@ -20,17 +20,19 @@ namespace BELSAVEL.Tests
                 Assert.True(Global.CheckItemListIsOpen);
                 var import = Platform.Field<Button>(form, "button3");
                 Assert.True(Platform.WaitFor(() => import.Enabled, 60), "campaign maps were not built");
-                Assert.Equal(new ulong[] { 9001, 9002 }, new List<ulong>(Global.PlanAndItemD.Keys).ToArray());
+                // 9004 has no items: its paginator reports 0 pages
+                Assert.Equal(new ulong[] { 9001, 9002, 9004 }, new List<ulong>(Global.PlanAndItemD.Keys).ToArray());
 
                 var text = Platform.Field<TextBox>(form, "textBox1");
                 text.Text = "https://item.taobao.com/item.htm?id=560000000001\r\nhttps://item.taobao.com/item.htm?id=560000000002\r\n"
-                    + "https://detail.tmall.com/item.htm?spm=a1&id=560000000004\r\nhttps://item.taobao.com/item.htm?id=569999999999\r\n";
+                    + "https://detail.tmall.com/item.htm?spm=a1&id=560000000004\r\nhttps://item.taobao.com/item.htm?id=569999999999\r\n"
+                    + "https://item.taobao.com/item.htm?id=560000000005\r\nhttps://item.taobao.com/item.htm?id=560000000006\r\n";
                 import.PerformClick();
                 Platform.Field<Button>(form, "button4").PerformClick();
                 Assert.True(Platform.WaitFor(() => text.Enabled, 60), "the check did not finish");
 
                 var rows = Platform.Field<List<CheckItemListHelper>>(form, "lc");
-                Assert.Equal(4, rows.Count);
+                Assert.Equal(6, rows.Count);
                 // a plan (35.50) beats the standard rate and the passed campaign (25.5), which is the current rate
                 Assert.Equal(new[] { "春季新款连衣裙", "199.0", "25.5%", "35.50%", "1200", "正常" },
                     new[] { rows[0].Title, rows[0].Price, rows[0].CurProportion, rows[0].MaxProportion, rows[0].SellableQuantity, rows[0].CheckState });
@@ -45,6 +47,10 @@ namespace BELSAVEL.Tests
                 Assert.Equal("未发现商品", rows[3].CheckState);
                 Assert.Null(rows[3].CurProportion);
                 Assert.Same(error, rows[3].PicTitle);
+                // the item lookup fails though the live platform knows the item
+                Assert.Equal("未发现商品", rows[4].CheckState);
+                // a stock page without sellableQuantity leaves the stock empty
+                Assert.Equal(new[] { "定制刻字钢笔", "12.0%", null, "正常" }, new[] { rows[5].Title, rows[5].CurProportion, rows[5].SellableQuantity, rows[5].CheckState });
                 form.Close();
             }
             Assert.False(Global.CheckItemListIsOpen);
