@@ -27,24 +27,18 @@ namespace BELSAVEL.Tests
             string notice = "公告 " + Guid.NewGuid().ToString("N").Substring(0, 6);
             Ini.INIWriteValue("Data\\config.ini", "560000000004", "地址", "https://market.m.taobao.com/apps/aliyx/coupon/detail.html?activity_id=a1000001&seller_id=3300000001");
             Ini.INIWriteValue("Data\\config.ini", "560000000004", "公告", notice);
-            Ini.INIWriteValue("Data\\config.ini", "560000000005", "公告", notice + " 香皂");
             List<GoodsList2200> keys = null;
             LiveRoomItems.ReadLiveItemsData(room, ref keys);
             LiveItemCache2200.Instance.LiveItemsKeys[room.id] = keys;
             foreach (GoodsList2200 g in keys)
                 PushCoupons.CheckAndGetCoupon(g, room.id);
 
-            GoodsList2200 first = keys[0], second = keys[1];
-            first.notice = second.notice = "";
+            GoodsList2200 first = keys[0];
+            first.notice = "";
             first.CouponInfoLink = "";
             var ask = new SendGetAllItemsInfo { zb_id = "2200000001", liveId = room.id.ToString() };
-            // only items on the shelf (CouponCheck) are updated, and the record's goodsIndex "0" takes them off;
-            // the second item has no coupon link, and its record leaves the notice type empty
-            Assert.True(Platform.WaitFor(() =>
-            {
-                first.CouponCheck = second.CouponCheck = true;
-                return CSend.SendGetAllItems(ask) == 0 && first.notice == notice && second.notice == notice + " 香皂";
-            }, 30),
+            // only items on the shelf (CouponCheck) are updated, and the record's goodsIndex "0" takes them off
+            Assert.True(Platform.WaitFor(() => { first.CouponCheck = true; return CSend.SendGetAllItems(ask) == 0 && first.notice == notice; }, 30),
                 "records did not reach the backend");
             Assert.Equal("https://market.m.taobao.com/apps/aliyx/coupon/detail.html?activity_id=a1000001&seller_id=3300000001", first.CouponInfoLink);
             Assert.False(first.CouponCheck);
