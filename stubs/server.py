@@ -373,18 +373,18 @@ def route_taobao(h):
         stock = {"sellableQuantity": c["stock"], "stock": c["stock"]} if c and c["stock"] is not None else {}
         raise Reply(200, dumps({"code": {"code": 0, "message": "SUCCESS"}, "data": {"dynStock": stock}}).encode())
     if host == "gw.api.taobao.com" and p == "/router/rest":
+        def error(code, msg, **more):
+            return Reply(200, dumps({"error_response": dict(code=code, msg=msg, request_id=uuid.uuid4().hex[:12], **more)}).encode())
         if q.get("method") != "taobao.tbk.item.info.get":
-            raise Reply(200, dumps({"error_response": {"code": 22, "msg": "Invalid method", "request_id": uuid.uuid4().hex[:12]}}).encode())
+            raise error(22, "Invalid method")
         if not q.get("num_iids"):
-            raise Reply(200, dumps({"error_response": {"code": 40, "msg": "Missing required arguments:num_iids",
-                                                       "request_id": uuid.uuid4().hex[:12]}}).encode())
-        failed = [i for i in q["num_iids"].split(",") if DATA["catalogue"].get(i, {}).get("lookup_error")]
+            raise error(40, "Missing required arguments:num_iids")
+        ids = q["num_iids"].split(",")
+        failed = [i for i in ids if DATA["catalogue"].get(i, {}).get("lookup_error")]
         if failed:
-            raise Reply(200, dumps({"error_response": {"code": 15, "msg": "Remote service error",
-                                                       "sub_msg": DATA["catalogue"][failed[0]]["lookup_error"],
-                                                       "request_id": uuid.uuid4().hex[:12]}}).encode())
+            raise error(15, "Remote service error", sub_msg=DATA["catalogue"][failed[0]]["lookup_error"])
         found = [dict(num_iid=int(i), title=DATA["catalogue"][i]["title"], seller_id=int(DATA["catalogue"][i]["seller_id"]),
-                      nick=DATA["catalogue"][i]["shop"]) for i in q["num_iids"].split(",") if i in DATA["catalogue"]]
+                      nick=DATA["catalogue"][i]["shop"]) for i in ids if i in DATA["catalogue"]]
         raise Reply(200, dumps({"tbk_item_info_get_response": {"results": {"n_tbk_item": found},
                                                                "request_id": uuid.uuid4().hex[:12]}}).encode())
 
