@@ -152,7 +152,7 @@ namespace BELSAVEL
         {
             // Marks this form as open for the rest of the program.
             Global.CheckItemListIsOpen = true;
-            // Cleared only when both maps hold data. _1_CheckItemsState clears them again anyway.
+            // Cleared only when both maps hold data. CheckItemsState clears them again anyway.
             if (Global.SellerAndItemD.Count != 0
                 && Global.PlanAndItemD.Count != 0)
             {
@@ -313,7 +313,7 @@ namespace BELSAVEL
                 }
 
                 //本地定向扫描 - 初始值为CheckItemFromID方法
-                CheckItem_ItemAndPlan liCIIAP = _2_GetCommissionForItemID(Convert.ToUInt64(helper.ItemId), Convert.ToUInt64(actItems[0].seller_id));
+                CheckItem_ItemAndPlan liCIIAP = GetCommissionForItemID(Convert.ToUInt64(helper.ItemId), Convert.ToUInt64(actItems[0].seller_id));
 
                 if (liCIIAP == null)
                 {
@@ -368,7 +368,7 @@ namespace BELSAVEL
         /// (seller id to item-in-campaign entries) from every joined campaign. Run retries it on
         /// captcha or empty pages.
         /// </summary>
-        private GetJsonFromHtmlType _1_CheckItemsState()
+        private GetJsonFromHtmlType CheckItemsState()
         {
             // Both maps are cleared first so a retry from Run's loop does not add the same pages
             // twice.
@@ -560,7 +560,7 @@ namespace BELSAVEL
         /// Scans every seller's entries for this item and seller and returns the one with the
         /// highest commissionRatePercent. Returns null when nothing matches.
         /// </summary>
-        private CheckItem_ItemAndPlan _2_GetCommissionForItemID(UInt64 itemID, UInt64 userNumberid)
+        private CheckItem_ItemAndPlan GetCommissionForItemID(UInt64 itemID, UInt64 userNumberid)
         {
             List<CheckItem_ItemAndPlan> lsciidp = new List<CheckItem_ItemAndPlan>();
             foreach (var item in Global.SellerAndItemD)
@@ -800,11 +800,11 @@ namespace BELSAVEL
                 while (true)
                 {
                     ///获取 PlanAndItemD 和 SellerAndItemD 
-                    GetJsonFromHtmlType ret = this._1_CheckItemsState();
+                    GetJsonFromHtmlType ret = this.CheckItemsState();
                     //遇到验证码
                     if (ret == GetJsonFromHtmlType.ERROR_CheckCode)
                     {
-                        // Next(1, 6) gives a 1 to 5 minute wait before _1_CheckItemsState runs
+                        // Next(1, 6) gives a 1 to 5 minute wait before CheckItemsState runs
                         // again from scratch.
                         i = (new Random()).Next(1, 6);//1-5分钟
                         for (int j = 0; j < i; j++)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace BELSAVEL.Tests
 {
-    /// <summary>Job 2: session and host account.</summary>
+    /// <summary>Session and host account.</summary>
     public class AccountTests
     {
         [Fact]

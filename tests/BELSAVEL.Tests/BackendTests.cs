@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BELSAVEL.Tests
 {
-    /// <summary>Jobs 8 to 11: records, account, licence checks and payment on the product's backend.</summary>
+    /// <summary>Records, account, licence checks and payment on the product's backend.</summary>
     public class BackendTests
     {
         static ulong NewLiveId()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace BELSAVEL.Tests
 {
-    /// <summary>Job 3: best commission of pasted links, through the window's own buttons.</summary>
+    /// <summary>Best commission of pasted links, through the window's own buttons.</summary>
     public class CheckItemListTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BELSAVEL.Tests
 {
-    /// <summary>Jobs 4 to 7: live rooms, their items, coupon check and coupon push.</summary>
+    /// <summary>Live rooms, their items, coupon check and coupon push.</summary>
     public class LiveRoomTests
     {
         const string CouponLink = "https://market.m.taobao.com/apps/aliyx/coupon/detail.html?activity_id={0}&seller_id={1}";
