@@ -340,7 +340,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/login";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendLogin> pack = new eltenia_pack<SendLogin>();
                 pack.create_pack(v);
                 return eltenia_manager.Send<SendLogin, RecvLogin>(sUrl, pack);
@@ -359,7 +358,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://sso.example/ssologin";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendNewLogin> pack = new eltenia_pack<SendNewLogin>();
                 pack.create_pack(v);
                 return eltenia_manager.Send<SendNewLogin, RecvNewLogin>(sUrl, pack);
@@ -378,8 +376,6 @@ namespace BELSAVEL.ElteniaLink
 
             try
             {
-                string sJson = JsonConvert.SerializeObject(v);
-
                 string sUrl = "http://sso.example/ssoheartbeat";
                 eltenia_pack<SendNewKeepOnline> pack = new eltenia_pack<SendNewKeepOnline>();
                 pack.create_pack(v);
@@ -403,7 +399,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/is_zx";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendKeepOnline> pack = new eltenia_pack<SendKeepOnline>();
                 pack.create_pack(v);
                 RecvKeepOnline r = eltenia_manager.Send<SendKeepOnline, RecvKeepOnline>(sUrl, pack);
@@ -432,7 +427,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/features_data";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendFeatures> pack = new eltenia_pack<SendFeatures>();
                 pack.create_pack(v);
                 RecvFeatures r = eltenia_manager.Send<SendFeatures, RecvFeatures>(sUrl, pack);
@@ -469,7 +463,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/zb_data";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendPushCoupons> pack = new eltenia_pack<SendPushCoupons>();
                 pack.create_pack(v);
                 RecvPushCoupons r = eltenia_manager.Send<SendPushCoupons, RecvPushCoupons>(sUrl, pack);
@@ -509,7 +502,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/i_coupons";
-                string sJson = JsonConvert.SerializeObject(v);
 
                 eltenia_pack<List< SendAllCoupons>> pack = new eltenia_pack<List<SendAllCoupons>>();
                 pack.create_pack(List);
@@ -546,7 +538,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/import_data";
-                string sJson = JsonConvert.SerializeObject(v);
 
                 eltenia_pack<List<SendAllPushItems>> pack = new eltenia_pack<List<SendAllPushItems>>();
                 pack.create_pack(v);
@@ -575,7 +566,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/get_shelves_goods";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendGetAllPushItems> pack = new eltenia_pack<SendGetAllPushItems>();
                 pack.create_pack(v);
                 List<RecvGetAllPushItems> r = eltenia_manager.Send<SendGetAllPushItems, List<RecvGetAllPushItems>>(sUrl, pack);
@@ -659,7 +649,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/delete_import";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendDelAllPushItems> pack = new eltenia_pack<SendDelAllPushItems>();
                 pack.create_pack(v);
                 RecvDelAllPushItems r = eltenia_manager.Send<SendDelAllPushItems, RecvDelAllPushItems>(sUrl, pack);
@@ -693,7 +682,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/shelves_goods";
-                string sJson = JsonConvert.SerializeObject(v);
 
                 eltenia_pack<List<SendPushItemsInfo>> pack = new eltenia_pack<List<SendPushItemsInfo>>();
                 pack.create_pack(v);
@@ -724,7 +712,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/get_live_data";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendGetAllItemsInfo> pack = new eltenia_pack<SendGetAllItemsInfo>();
                 pack.create_pack(v);
 
@@ -968,7 +955,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/add_child_account";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendAddChild> pack = new eltenia_pack<SendAddChild>();
                 pack.create_pack(v);
                 return eltenia_manager.Send<SendAddChild, RecvAddChild>(sUrl, pack);
@@ -986,7 +972,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/delete_child_account";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendAddChild> pack = new eltenia_pack<SendAddChild>();
                 pack.create_pack(v);
                 return eltenia_manager.Send<SendAddChild, RecvDelChild>(sUrl, pack);
@@ -1004,7 +989,6 @@ namespace BELSAVEL.ElteniaLink
             try
             {
                 string sUrl = "http://api.example/home/Newapi/get_child_account";
-                string sJson = JsonConvert.SerializeObject(v);
                 eltenia_pack<SendReadAddChildList> pack = new eltenia_pack<SendReadAddChildList>();
                 pack.create_pack(v);
                 return eltenia_manager.Send<SendReadAddChildList, RecvReadAddChild>(sUrl, pack);
