@@ -54,7 +54,6 @@ public static class LiveRoomItems
             "%2C%22n%22%3A300" + "%2C%22groupNum%22%3A0" + "%7D";
             string longtime = HttpHelper.Get13longtime;
 
-            string url;
             string m_h5 = CookieManager.Instance.Get_m_h5_tk();
             if (m_h5 == null)
             {
@@ -64,9 +63,8 @@ public static class LiveRoomItems
             }
             HttpItem hitem = new HttpItem { Method = "get", Cookie = HttpHelper.CookieCollectionToStrCookie(null) };
             string sign = MD5.GetMD5Hash(string.Format("{0}&{1}&{2}&{3}", m_h5, longtime, apply_key, HttpUtility.UrlDecode(data, Encoding.GetEncoding("UTF-8"))));
-            url = "https://h5api.m.taobao.com/h5/mtop.mediaplatform.video.livedetail.itemlist.withpagination/2.0/?jsv=2.4.11&appKey=" + apply_key + "&t=" + longtime + "&sign=" + sign + "&api=mtop.mediaplatform.video.livedetail.itemlist.withpagination&v=2.0&type=jsonp&dataType=jsonp&callback=mtopjsonp1&data=" + data;
+            hitem.URL = "https://h5api.m.taobao.com/h5/mtop.mediaplatform.video.livedetail.itemlist.withpagination/2.0/?jsv=2.4.11&appKey=" + apply_key + "&t=" + longtime + "&sign=" + sign + "&api=mtop.mediaplatform.video.livedetail.itemlist.withpagination&v=2.0&type=jsonp&dataType=jsonp&callback=mtopjsonp1&data=" + data;
 
-            hitem.URL = url;
             hitem.Referer = "https://liveplatform.taobao.com/live/live%20detail.htm";
            
             var html_1 = HttpHelper.GetHtml(hitem);
@@ -77,8 +75,7 @@ public static class LiveRoomItems
             return TBHR_Items.Often;
             }
             Thread.Sleep(10);
-            string js2 = html_1.Html;
-            string formatJson = DotnetSpider.StringClassEx.FormatJson(js2);
+            string formatJson = DotnetSpider.StringClassEx.FormatJson(html_1.Html);
             SellerGoods sellerList = null;
             try
             {
@@ -122,32 +119,31 @@ public static class LiveRoomItems
             var g = gl.goodsList[0];
                 EventDownLoadItems?.Invoke(count++);
             Thread.Sleep(10);
-            var g1 = gl;
-            g1.createTime = g.createTime;
-            g1.duplicate = g.duplicate;
-            g1.extendVal = g.extendVal;
-            g1.favored = g.favored;
-            g1.groupNum = g.groupNum;
-            g1.hasDiscount = g.hasDiscount;
-            g1.itemH5TaokeUrl = g.itemH5TaokeUrl;
-            g1.itemId = g.itemId;
-            g1.itemName = g.itemName;
-            g1.itemPic = g.itemPic;
-            g1.itemPrice = g.itemPrice;
-            g1.itemUrl = g.itemUrl;
+            gl.createTime = g.createTime;
+            gl.duplicate = g.duplicate;
+            gl.extendVal = g.extendVal;
+            gl.favored = g.favored;
+            gl.groupNum = g.groupNum;
+            gl.hasDiscount = g.hasDiscount;
+            gl.itemH5TaokeUrl = g.itemH5TaokeUrl;
+            gl.itemId = g.itemId;
+            gl.itemName = g.itemName;
+            gl.itemPic = g.itemPic;
+            gl.itemPrice = g.itemPrice;
+            gl.itemUrl = g.itemUrl;
 
             if (!Directory.Exists("Pic\\"))
             {
                 Directory.CreateDirectory("Pic\\");
             }
-            string picUrl = g1.itemPic;
+            string picUrl = gl.itemPic;
             int index = picUrl.LastIndexOf('/');
             if (index > 0)
             {
                 picUrl = picUrl.Substring(index + 1);
             }
             //下载图片
-            string fname = "Pic\\" + "eltenia_" + g1.itemId + "_" + picUrl;
+            string fname = "Pic\\" + "eltenia_" + gl.itemId + "_" + picUrl;
             try
             {
                 if (!IsInsideFolder(fname, "Pic\\"))
@@ -155,9 +151,9 @@ public static class LiveRoomItems
                     throw new Exception("图片路径无效: " + fname);
                 }
                 if (!File.Exists(fname))
-                    HttpDown.DownLoadFileToLocalFile(g1.itemPic + "_80x80", fname);
-                g1.Pic = System.Drawing.Image.FromFile(fname);
-                if (g1.Pic == null)
+                    HttpDown.DownLoadFileToLocalFile(gl.itemPic + "_80x80", fname);
+                gl.Pic = System.Drawing.Image.FromFile(fname);
+                if (gl.Pic == null)
                 {
                     throw new Exception("");
                 }
@@ -165,7 +161,7 @@ public static class LiveRoomItems
             catch (Exception ee)
             {
                 Loger.Instance.Error("无法载入图片: " + fname, ee);
-                g1.Pic = HttpDown.DownloadImageToStream(g1.itemPic + "_80x80");
+                gl.Pic = HttpDown.DownloadImageToStream(gl.itemPic + "_80x80");
             }
 
             //档期优惠劵
@@ -181,25 +177,25 @@ public static class LiveRoomItems
                 File.Create(fname).Close();
             }
 
-            g1.CouponType = Ini.INIGetStringValue(fname, g.itemId, "券类型", "");
-            g1.CouponPrice = Ini.INIGetStringValue(fname, g.itemId, "券额", "");
+            gl.CouponType = Ini.INIGetStringValue(fname, g.itemId, "券类型", "");
+            gl.CouponPrice = Ini.INIGetStringValue(fname, g.itemId, "券额", "");
             string couponInfo = Ini.INIGetStringValue(fname, g.itemId, "券信息", "");
 
             couponInfo = couponInfo.Replace('-', '\r').Replace('_', '\n');
-            g1.CouponInfo = couponInfo;
-            g1.CouponInfoLink = Ini.INIGetStringValue(fname, g.itemId, "地址", "");
-            g1.notice = Ini.INIGetStringValue(fname, g.itemId, "公告", "");
+            gl.CouponInfo = couponInfo;
+            gl.CouponInfoLink = Ini.INIGetStringValue(fname, g.itemId, "地址", "");
+            gl.notice = Ini.INIGetStringValue(fname, g.itemId, "公告", "");
 
             string sellerID, couponID;
-            if (PushCoupons.ValidateCoupon(g1.CouponInfoLink, out couponID, out sellerID))
+            if (PushCoupons.ValidateCoupon(gl.CouponInfoLink, out couponID, out sellerID))
             {
-                g1.CouponSellerID = sellerID;
-                g1.CouponID = couponID;
+                gl.CouponSellerID = sellerID;
+                gl.CouponID = couponID;
             }
-            keys.Add(g1);
+            keys.Add(gl);
 
             string startTime = ""; string endTime = ""; string couponTJ = "";
-            string[] couponStrs = g1.CouponInfo.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string[] couponStrs = gl.CouponInfo.Split(new string[] { "\r\n" }, StringSplitOptions.None);
             try
             {
                 foreach (var cs in couponStrs)
@@ -216,7 +212,7 @@ public static class LiveRoomItems
 
                         if (Convert.ToDateTime(endTime).Ticks < DateTime.Now.Ticks)
                         { //券到期
-                            g1.CouponInfo = "错误: 券到期";
+                            gl.CouponInfo = "错误: 券到期";
                         }
                         Convert.ToDateTime(startTime);
                     }
@@ -233,12 +229,12 @@ public static class LiveRoomItems
             }
             try
             {
-                if (g1.CouponInfo.Equals("错误: 券到期"))
+                if (gl.CouponInfo.Equals("错误: 券到期"))
                 {
                     BELSAVEL.ElteniaLink.SendAllCoupons info = new BELSAVEL.ElteniaLink.SendAllCoupons();
                     info.zb_id = CookieManager.Instance.CurrUser.LiveUserUid;
                     info.num_iid = g.itemId;
-                    info.gonggao = g1.notice;
+                    info.gonggao = gl.notice;
                     info.func_Name = "ListAllCoupons";
                     Emergency.AddData(info);
                     Emergency.AddData(
@@ -246,7 +242,7 @@ public static class LiveRoomItems
                         {
                             liveId = v.id + string.Empty,
                             num_iid = info.num_iid,
-                            gonggao = g1.notice,
+                            gonggao = gl.notice,
                             zb_id = CookieManager.Instance.CurrUser.LiveUserUid,
                             func_Name = "SendSaveAllItems",
                         });
@@ -257,13 +253,13 @@ public static class LiveRoomItems
                         new BELSAVEL.ElteniaLink.SendAllCoupons
                         {
                             zb_id = CookieManager.Instance.CurrUser.LiveUserUid,
-                            num_iid = g1.itemId,
-                            coupons_id = g1.CouponID,
-                            seller_id = g1.CouponSellerID,
-                            coupons_price = g1.CouponPrice ?? "",
+                            num_iid = gl.itemId,
+                            coupons_id = gl.CouponID,
+                            seller_id = gl.CouponSellerID,
+                            coupons_price = gl.CouponPrice ?? "",
                             coupons_time = endTime,
-                            coupons_url = g1.CouponInfoLink,
-                            gonggao = g1.notice,
+                            coupons_url = gl.CouponInfoLink,
+                            gonggao = gl.notice,
                             coupons_tj = couponTJ,
                             func_Name = "ListAllCoupons",
                         }
