@@ -15,7 +15,6 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Net;
 
 namespace BELSAVEL
 {
@@ -175,7 +174,7 @@ namespace BELSAVEL
             }
             if (si.FirstSaveTime != 0)
             {
-                DateTime dt = new DateTime(Convert.ToInt64(si.FirstSaveTime));
+                DateTime dt = new DateTime(si.FirstSaveTime);
                 DateTime dt1 = dt.AddDays(3);
                 if (DateTime.Now.Ticks > dt1.Ticks)
                 {
@@ -207,7 +206,7 @@ namespace BELSAVEL
                 if (res == null)
                 {
                     HttpItem hi = new HttpItem();
-                    hi.Cookie = HttpHelper.CookieCollectionToStrCookie((CookieCollection)null);
+                    hi.Cookie = HttpHelper.CookieCollectionToStrCookie(null);
                     hi.Referer = @"https://liveplatform.taobao.com/live/liveDetail.htm?id=";
                     hi.URL = @"https://liveplatform.taobao.com/live/action.do?url=" + System.Web.HttpUtility.UrlEncode(helper.ItemUrl)
                         + "&liveColumnId=&_ksTS=" + HttpHelper.Get13longtime + @"&callback=jsonp14&api=item_getItem";
@@ -276,10 +275,10 @@ namespace BELSAVEL
                     return GetJsonFromHtmlType.ERROR_NotItemID;
                 }
 
-                CheckItemListHelper_ApplyPlan_Header plans2 = CheckItemPlan_Apply(helper.ItemId, helper);//定向
-                if (plans2 != null && plans2.data != null && plans2.data.Count != 0)
+                CheckItemListHelper_ApplyPlan_Header plans = CheckItemPlan_Apply(helper.ItemId, helper);//定向
+                if (plans != null && plans.data != null && plans.data.Count != 0)
                 {
-                    foreach (CheckItemListHelper_ApplyPlan_Content item in plans2.data)
+                    foreach (CheckItemListHelper_ApplyPlan_Content item in plans.data)
                     {
                         // An empty commissionRate leaves dcommissionRate at its default of 0, so
                         // that plan sorts last.
@@ -298,24 +297,24 @@ namespace BELSAVEL
                         }
                     }
                     //排序
-                    plans2.data.Sort((CheckItemListHelper_ApplyPlan_Content p1, CheckItemListHelper_ApplyPlan_Content p2) =>
+                    plans.data.Sort((CheckItemListHelper_ApplyPlan_Content p1, CheckItemListHelper_ApplyPlan_Content p2) =>
                      {
                          // Sorts descending by negating CompareTo, so data[0] is the best plan.
                          // For example, rates 20, 35.5 and 10 sort to 35.5, 20, 10.
                          return -(p1.dcommissionRate.CompareTo(p2.dcommissionRate));
                      });
                     //符合条件的计划
-                    if (d < plans2.data[0].dcommissionRate)
+                    if (d < plans.data[0].dcommissionRate)
                     {
-                        maxCommission = plans2.data[0].dcommissionRate;
-                        strMaxCommission = plans2.data[0].commissionRate;
+                        maxCommission = plans.data[0].dcommissionRate;
+                        strMaxCommission = plans.data[0].commissionRate;
                     }
                 }
 
                 //本地定向扫描 - 初始值为CheckItemFromID方法
-                CheckItem_ItemAndPlan liCIIAP = GetCommissionForItemID(Convert.ToUInt64(helper.ItemId), Convert.ToUInt64(actItems[0].seller_id));
+                CheckItem_ItemAndPlan campaignItem = GetCommissionForItemID(Convert.ToUInt64(helper.ItemId), Convert.ToUInt64(actItems[0].seller_id));
 
-                if (liCIIAP == null)
+                if (campaignItem == null)
                 {
                     helper.MaxProportion = strMaxCommission + "%";
                     helper.DMaxProportion = Convert.ToSingle(strMaxCommission);
@@ -326,10 +325,10 @@ namespace BELSAVEL
                 {
                     // maxCommission already includes the best applied plan, so the joined campaign
                     // rate wins only when it beats both the standard rate and that plan.
-                    if (liCIIAP.pageLists.commissionRatePercent > maxCommission)
+                    if (campaignItem.pageLists.commissionRatePercent > maxCommission)
                     {
-                        helper.MaxProportion = liCIIAP.pageLists.commissionRatePercent + "%";
-                        helper.DMaxProportion = liCIIAP.pageLists.commissionRatePercent;
+                        helper.MaxProportion = campaignItem.pageLists.commissionRatePercent + "%";
+                        helper.DMaxProportion = campaignItem.pageLists.commissionRatePercent;
                     }
                     else
                     {
@@ -341,10 +340,10 @@ namespace BELSAVEL
 
                     // The current rate takes the campaign rate only when the campaign's status is
                     // 2. For any other status it stays at the standard rate.
-                    if (liCIIAP.state == 2)
+                    if (campaignItem.state == 2)
                     {
-                        helper.CurProportion = liCIIAP.pageLists.commissionRatePercent + "%";
-                        helper.DCurProportion = liCIIAP.pageLists.commissionRatePercent;
+                        helper.CurProportion = campaignItem.pageLists.commissionRatePercent + "%";
+                        helper.DCurProportion = campaignItem.pageLists.commissionRatePercent;
                     }
                     else
                     {
@@ -416,8 +415,6 @@ namespace BELSAVEL
                 List<ApplyPlanForm.GetExtensionDataRoot_First_Data_StatusList> sts = root.data.statusList;
                 List<ApplyPlanForm.GetExtensionDataRoot_First_Data_Pagelist> pdlist = root.data.pagelist;
 
-
-                int plansCount = pdlist.Count;
 
                 foreach (ApplyPlanForm.GetExtensionDataRoot_First_Data_Pagelist item in pdlist)
                 {
@@ -562,22 +559,22 @@ namespace BELSAVEL
         /// </summary>
         private CheckItem_ItemAndPlan GetCommissionForItemID(UInt64 itemID, UInt64 userNumberid)
         {
-            List<CheckItem_ItemAndPlan> lsciidp = new List<CheckItem_ItemAndPlan>();
+            List<CheckItem_ItemAndPlan> found = new List<CheckItem_ItemAndPlan>();
             foreach (var item in Global.SellerAndItemD)
             {
                 foreach (CheckItem_ItemAndPlan item2 in item.Value)
                 {
                     if (item2.userNumberid == userNumberid && item2.pageLists.auctionId == itemID)
                     {
-                        lsciidp.Add(item2);
+                        found.Add(item2);
                     }
                 }
             }
-            if (lsciidp.Count > 0)
+            if (found.Count > 0)
             {
                 // Descending sort, so element 0 is the highest campaign rate.
-                lsciidp.Sort((CheckItem_ItemAndPlan p1, CheckItem_ItemAndPlan p2) => { return -(p1.pageLists.commissionRatePercent.CompareTo(p2.pageLists.commissionRatePercent)); });
-                return lsciidp[0];
+                found.Sort((CheckItem_ItemAndPlan p1, CheckItem_ItemAndPlan p2) => { return -(p1.pageLists.commissionRatePercent.CompareTo(p2.pageLists.commissionRatePercent)); });
+                return found[0];
             }
             return null;
         }
@@ -793,7 +790,7 @@ namespace BELSAVEL
         {
             button3.Enabled = false;
             // button3 stays disabled until the -3, -3 call at the end of the worker below.
-            UpdateProGressBar("正在组合定向计划列表, 具体时间跟网速与定向计划多少有关, 请耐心等候", 0, 100, true);
+            UpdateProgressBar("正在组合定向计划列表, 具体时间跟网速与定向计划多少有关, 请耐心等候", 0, 100, true);
             new System.Threading.Thread(() =>
             {
                 int i = 0;
@@ -809,7 +806,7 @@ namespace BELSAVEL
                         i = (new Random()).Next(1, 6);//1-5分钟
                         for (int j = 0; j < i; j++)
                         {
-                            UpdateProGressBar("访问频繁出现验证码, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
+                            UpdateProgressBar("访问频繁出现验证码, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
                             System.Threading.Thread.Sleep(1000 * 60);
                         }
                     }
@@ -818,7 +815,7 @@ namespace BELSAVEL
                         i = (new Random()).Next(1, 6);//1-5分钟
                         for (int j = 0; j < i; j++)
                         {
-                            UpdateProGressBar("未找到网页, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
+                            UpdateProgressBar("未找到网页, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
                             System.Threading.Thread.Sleep(1000 * 60);
                         }
                     }
@@ -827,13 +824,13 @@ namespace BELSAVEL
                         i = (new Random()).Next(1, 6);//1-5分钟
                         for (int j = 0; j < i; j++)
                         {
-                            UpdateProGressBar("访问网页发生错误, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
+                            UpdateProgressBar("访问网页发生错误, 等待 " + (i - j) + " 分钟后进行重试.", 0, 0, true);
                             System.Threading.Thread.Sleep(1000 * 60);
                         }
                     }
                     else if (ret == GetJsonFromHtmlType.ERROR_HtmlJsonError)
                     {
-                        UpdateProGressBar("解析数据发生错误1, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
+                        UpdateProgressBar("解析数据发生错误1, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
                         MessageBox.Show("解析数据发生错误1, 抱歉, 此功能暂时不能再次使用.");
                         Global.CheckItemListIsOpen = false;
                         CloseThis();
@@ -841,7 +838,7 @@ namespace BELSAVEL
                     }
                     else if (ret == GetJsonFromHtmlType.ERROR_Unknown)
                     {
-                        UpdateProGressBar("解析数据发生错误2, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
+                        UpdateProgressBar("解析数据发生错误2, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
                         MessageBox.Show("解析数据发生错误2, 抱歉, 此功能暂时不能再次使用.");
                         Global.CheckItemListIsOpen = false;
                         CloseThis();
@@ -853,7 +850,7 @@ namespace BELSAVEL
                     }
                     else
                     {
-                        UpdateProGressBar("解析数据发生错误3, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
+                        UpdateProgressBar("解析数据发生错误3, 抱歉, 此功能暂时不能再次使用.", 0, 0, true);
                         MessageBox.Show("解析数据发生错误3, 抱歉, 此功能暂时不能再次使用.");
                         Global.CheckItemListIsOpen = false;
                         CloseThis();
@@ -863,11 +860,11 @@ namespace BELSAVEL
                 // A five-second countdown with the bar at j of 5, before the bar is hidden.
                 for (int j = 0; j < 5; j++)
                 {
-                    UpdateProGressBar("定向计划列表组合完成, 等待 " + (5 - j) + " 秒, 请勿在此界面操作.", j, 5, true);
+                    UpdateProgressBar("定向计划列表组合完成, 等待 " + (5 - j) + " 秒, 请勿在此界面操作.", j, 5, true);
                     System.Threading.Thread.Sleep(1000);
                 }
                 // The -3, -3 pair re-enables button3, and false hides the bar.
-                UpdateProGressBar("{0:0.0%}", -3, -3, false);
+                UpdateProgressBar("{0:0.0%}", -3, -3, false);
             })
             { IsBackground = true }.Start();
         }
@@ -932,11 +929,11 @@ namespace BELSAVEL
         private string Check_tkCommonRate(string html, CheckItemListHelper helper,out GetJsonFromHtmlType hgr)
         {
             hgr = GetJsonFromHtmlType.ERROR_Ok;
-            string cash = null;
+            string commonRate = null;
             #region 佣金
             try
             {
-                cash = CookieManager.Instance.GetJsonValue("CheckItemFromID",
+                commonRate = CookieManager.Instance.GetJsonValue("CheckItemFromID",
                     html, "\"tkCommonRate\":", null, false);
             }
             catch (Exception ct1)
@@ -1016,7 +1013,7 @@ namespace BELSAVEL
                 {
                     helper.SellableQuantity = CookieManager.Instance.GetJsonValue("get sellableQuantity", _str, "\"sellableQuantity\":", null, false);
                     hgr = GetJsonFromHtmlType.ERROR_Ok;
-                    return cash; //出成功
+                    return commonRate; //出成功
                 }
                 catch (Exception es)
                 {
@@ -1026,7 +1023,7 @@ namespace BELSAVEL
                 }
             }
             hgr = GetJsonFromHtmlType.ERROR_Ok;
-            return cash;
+            return commonRate;
             #endregion
         }
         #endregion
@@ -1234,7 +1231,7 @@ namespace BELSAVEL
                              icount = (new Random()).Next(1, 6);
                              for (int j = 0; j < icount; j++)
                              {
-                                 UpdateProGressBar("完成 {0:0.0%} - 访问频繁出现验证码, 等待 " + (icount - j) + " 分钟后进行重试.", -2, -2, true);
+                                 UpdateProgressBar("完成 {0:0.0%} - 访问频繁出现验证码, 等待 " + (icount - j) + " 分钟后进行重试.", -2, -2, true);
                                  System.Threading.Thread.Sleep(1000 * 60);
                              }
                              break;
@@ -1244,7 +1241,7 @@ namespace BELSAVEL
                              icount = (new Random()).Next(1, 4);
                              for (int j = 0; j < icount; j++)
                              {
-                                 UpdateProGressBar("完成 {0:0.0%} - 页面返回空, 等待 " + (icount - j) + " 分钟后进行重试.", -2, -2, true);
+                                 UpdateProgressBar("完成 {0:0.0%} - 页面返回空, 等待 " + (icount - j) + " 分钟后进行重试.", -2, -2, true);
                                  System.Threading.Thread.Sleep(1000 * 60);
                              }
                              break;
@@ -1253,18 +1250,18 @@ namespace BELSAVEL
                              helpers.Dequeue();
                              // The estimate uses one second per remaining link, matching the
                              // one-second sleep after each finished link.
-                             UpdateProGressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
                              System.Threading.Thread.Sleep(1000);
                              break;
                          case GetJsonFromHtmlType.ERROR_Ok:
                              helper.CheckState = "正常";
                              helpers.Dequeue();
-                             UpdateProGressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
                              System.Threading.Thread.Sleep(1000);
                              break;
                          case GetJsonFromHtmlType.ERROR_NotFoundItem:
                              helpers.Dequeue();
-                             UpdateProGressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
                              System.Threading.Thread.Sleep(1000);
                              break;
                          case GetJsonFromHtmlType.ERROR_PlanLinkNotFound:
@@ -1272,32 +1269,32 @@ namespace BELSAVEL
                              System.Threading.Thread.Sleep((new Random()).Next(1, 11) * 1000);
                              helper.CheckState = "商品链接被隐藏";
                              helpers.Dequeue();
-                             UpdateProGressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 预计将在 " + helpers.Count + " 秒内完成任务.", -1, -1, true);
                              System.Threading.Thread.Sleep(1000);
                              break;
                          // Each fatal code closes the form from the worker. UpdateSkinDataView is
                          // never reached, so the grid keeps its last binding.
                          case GetJsonFromHtmlType.ERROR_HtmlError:
                              helper.CheckState = "未知错误1";
-                             UpdateProGressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
                              MessageBox.Show("未知错误1, 无法完成后续操作");
                              CloseThis();
                              return;
                          case GetJsonFromHtmlType.ERROR_HtmlJsonError:
                              helper.CheckState = "未知错误2";
-                             UpdateProGressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
                              MessageBox.Show("未知错误2, 无法完成后续操作");
                              CloseThis();
                              return;
                          case GetJsonFromHtmlType.ERROR_Unknown:
                              helper.CheckState = "未知错误3";
-                             UpdateProGressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
                              MessageBox.Show("未知错误3, 无法完成后续操作");
                              CloseThis();
                              return;
                          default:
                              helper.CheckState = "未知错误4";
-                             UpdateProGressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
+                             UpdateProgressBar("完成 {0:0.0%} - 遇到紧急情况: 未知错误2, 当前功能无法正常使用.", -1, -1, true);
                              MessageBox.Show("未知错误4, 无法完成后续操作");
                              CloseThis();
                              return;
@@ -1336,7 +1333,7 @@ namespace BELSAVEL
         /// it. A max_value of -1 or -2 leaves the maximum. The pair -3, -3 re-enables button3 and
         /// only sets visibility, ignoring title. This method is callable from any thread.
         /// </summary>
-        private void UpdateProGressBar(string title, int cur_value = -1, int max_value = -1, bool bopen = true)
+        private void UpdateProgressBar(string title, int cur_value = -1, int max_value = -1, bool bopen = true)
         {
             try
             {
@@ -1345,7 +1342,7 @@ namespace BELSAVEL
                 {
                     this.Invoke(new MethodInvoker(() =>
                     {
-                        UpdateProGressBar(title, cur_value, max_value, bopen);
+                        UpdateProgressBar(title, cur_value, max_value, bopen);
                     }));
                 }
                 else
