@@ -116,7 +116,6 @@ namespace BELSAVEL
             try
             {
                 NetCoupon nc = JsonConvert.DeserializeObject<NetCoupon>(text);
-                err_str = "";
                 return nc;
             }
             catch (Exception ex)

@@ -392,7 +392,7 @@ namespace BELSAVEL.ElteniaLink
         #region 心跳
 
 
-        public static event Action<RecvKeepOnline> EventKeepOnlinSend;
+        public static event Action<RecvKeepOnline> EventKeepOnlineSend;
         public static RecvKeepOnline KeepOnlineSend(SendKeepOnline v)
         {
 
@@ -402,7 +402,7 @@ namespace BELSAVEL.ElteniaLink
                 eltenia_pack<SendKeepOnline> pack = new eltenia_pack<SendKeepOnline>();
                 pack.create_pack(v);
                 RecvKeepOnline r = eltenia_manager.Send<SendKeepOnline, RecvKeepOnline>(sUrl, pack);
-                EventKeepOnlinSend?.Invoke(r);
+                EventKeepOnlineSend?.Invoke(r);
                 return r;
             }
             catch (Exception e)

@@ -25,7 +25,6 @@ namespace BELSAVEL.Safe
                 desprovider.Mode = CipherMode.CBC;
                 desprovider.Key = Key;
                 desprovider.IV = IV;
-                string st = "";
                 using (MemoryStream ms = new MemoryStream())
                 {
                     using (CryptoStream cs = new CryptoStream(ms,
@@ -33,8 +32,7 @@ namespace BELSAVEL.Safe
                     {
                         cs.Write(dataByteArray, 0, dataByteArray.Length);
                         cs.FlushFinalBlock();
-                        st = Convert.ToBase64String(ms.ToArray());
-                        return st;
+                        return Convert.ToBase64String(ms.ToArray());
                     }
                 }
 

@@ -43,7 +43,7 @@ namespace DotnetSpider.Core.HttpHelpers
         /// <summary>
         /// 表示会返回结果的Stream，通过Result.ResultStream获得，可以通过Result.ResultStream.Close() 来直接关闭流
         /// </summary>
-        So
+        Stream
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ namespace DotnetSpider.Core.HttpHelpers
     /// <summary>
     /// ResultStream的Stream类型
     /// </summary>
-    public enum AType
+    public enum ResultStreamType
     {
         /// <summary>
         /// 表示会返回原始Response.GetResponseStram的流类型, 这时焦您自行用StreamReader读取流
