@@ -361,7 +361,7 @@ namespace BELSAVEL
             }
         }
 
-        #region --
+        #region 组合定向计划列表
         /// <summary>
         /// Builds Global.PlanAndItemD (campaign id to pages of items) and Global.SellerAndItemD
         /// (seller id to item-in-campaign entries) from every joined campaign. Run retries it on
